@@ -6,6 +6,7 @@ using System.Text;
 using System.Data;
 using Ionic.Zip;
 using System.Diagnostics;
+using System.Configuration;
 
 namespace wow
 {
@@ -24,7 +25,7 @@ namespace wow
             int wynik = 0;
             try
             {
-                String site = "http://api.paczkomaty.pl/?do=listmachines_xml&paymentavailable=";
+                String site = api_http + "?do=listmachines_xml&paymentavailable=";
                 client.Encoding = Encoding.UTF8;
                 string odpowiedz = client.DownloadString(site);
 
@@ -42,11 +43,14 @@ namespace wow
             return wynik;
         }
         private WebClient client = new WebClient();
+        //adresy api paczkomatów z konfiguracji programu wywołującego (appSettings), domyślnie serwery inpost
+        private string api_http = ConfigurationManager.AppSettings["inpost_api_http"] ?? "http://api.paczkomaty.pl/";
+        private string api_https = ConfigurationManager.AppSettings["inpost_api_https"] ?? "https://api.paczkomaty.pl/";
         public void wydrukpdf(string login, string haslo, string paczka)
         {
             ServicePointManager.Expect100Continue = false;
             //adres funkcji do pobrania wydruku z paczkomatów
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=getsticker");
+            Uri uri = new Uri(api_https + "?do=getsticker");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -90,13 +94,19 @@ namespace wow
             stream.Close();
             Process p = new Process();
             p.StartInfo.FileName = "etykieta_" + paczka + ".pdf";
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                //pod Mono dokument otwiera xdg-open
+                p.StartInfo.Arguments = p.StartInfo.FileName;
+                p.StartInfo.FileName = "xdg-open";
+            }
             p.Start();
         }
         public void pobierzpotwierdzenie(string login, string haslo, string rodzaj, string paczka)
         {
             ServicePointManager.Expect100Continue = false;
             //adres funkcji pobierającej potwierdzenie nadania
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=getconfirmprintout");
+            Uri uri = new Uri(api_https + "?do=getconfirmprintout");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -142,6 +152,12 @@ namespace wow
             stream.Close();
             Process p = new Process();
             p.StartInfo.FileName = "potwierdzenie_" + DateTime.Today.ToShortDateString() + ".pdf";
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                //pod Mono dokument otwiera xdg-open
+                p.StartInfo.Arguments = p.StartInfo.FileName;
+                p.StartInfo.FileName = "xdg-open";
+            }
             p.Start();
         }
         public string status(string numer)
@@ -149,7 +165,7 @@ namespace wow
             
             String odp = "";
             //wykorzystanie API paczkomatów do sprawdzenia statusu danej paczki i przetworzenie danych na polskie wyrażenia
-            String site = "http://api.paczkomaty.pl/?do=getpackstatus&packcode=" + numer;
+            String site = api_http + "?do=getpackstatus&packcode=" + numer;
             client.Encoding = Encoding.UTF8;
             string info = client.DownloadString(site);
             
@@ -216,7 +232,7 @@ namespace wow
             string wynik_zwrocony;
 
             //adres funkcji tscej w systemie inpost do dodawania wysyłek
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=createdeliverypacks");
+            Uri uri = new Uri(api_https + "?do=createdeliverypacks");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -237,7 +253,7 @@ namespace wow
                 + "<email></email><phoneNum></phoneNum>" 
                 + "<street></street><buildingNo></buildingNo>" 
                 + "<flatNo></flatNo><town></town><zipCode></zipCode><province></province>" 
-                + "</senderAdress></pack><paczkomaty>";
+                + "</senderAdress></pack></paczkomaty>";
 
             //wysłanie zapytania i przetworzenie zwrotki
             StringBuilder sb = new StringBuilder();
@@ -270,7 +286,7 @@ namespace wow
         //zwraca kody dla 3 najbliższych paczkomatów danego kodu pocztowego
         public string znajdz_paczkomaty(string kod)
         {
-            string site = "http://api.paczkomaty.pl/?do=findnearestmachines&postcode=" + kod + "&paymentavailable=dostepnosc_pobrania";
+            string site = api_http + "?do=findnearestmachines&postcode=" + kod + "&paymentavailable=dostepnosc_pobrania";
             client.Encoding = Encoding.UTF8;
             string info = client.DownloadString(site);
             int cutoff;
@@ -299,7 +315,7 @@ namespace wow
         {
             client.Encoding = Encoding.UTF8;
             string dane;
-            string site = "http://api.paczkomaty.pl/?do=getparams";
+            string site = api_http + "?do=getparams";
             string odpowiedz = client.DownloadString(site);
             string logo = odpowiedz;
             int cutoff;
@@ -389,7 +405,7 @@ namespace wow
         {
             client.Encoding = Encoding.UTF8;
             string wynik;
-            string site = "http://api.paczkomaty.pl/?do=findcustomer&email="+email_odbiorcy;
+            string site = api_http + "?do=findcustomer&email="+email_odbiorcy;
             string info = client.DownloadString(site);
             string preferowany;
             int cutoff;
@@ -412,7 +428,7 @@ namespace wow
             ServicePointManager.Expect100Continue = false;
             
             //adres funkcji api paczkomatów
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=pricelist");
+            Uri uri = new Uri(api_https + "?do=pricelist");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -511,7 +527,7 @@ namespace wow
         {
             ServicePointManager.Expect100Continue = false;
             
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=payforpack");
+            Uri uri = new Uri(api_https + "?do=payforpack");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -563,7 +579,7 @@ namespace wow
             
             byte[] bytes;
 
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=setcustomerref");
+            Uri uri = new Uri(api_https + "?do=setcustomerref");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -615,7 +631,7 @@ namespace wow
             ServicePointManager.Expect100Continue = false;
           
             
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=change_packsize");
+            Uri uri = new Uri(api_https + "?do=change_packsize");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
@@ -672,7 +688,7 @@ namespace wow
         {
             ServicePointManager.Expect100Continue = false;
         
-            Uri uri = new Uri("https://api.paczkomaty.pl/?do=cancelpack");
+            Uri uri = new Uri(api_https + "?do=cancelpack");
 
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";

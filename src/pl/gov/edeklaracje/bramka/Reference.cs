@@ -58,7 +58,29 @@ namespace wow.pl.gov.edeklaracje.bramka {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class sendDocumentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        internal sendDocumentCompletedEventArgs(System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     public delegate void sendUnsignDocumentCompletedEventHandler(object sender, sendUnsignDocumentCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class sendUnsignDocumentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        internal sendUnsignDocumentCompletedEventArgs(System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+        }
+    }
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
@@ -66,7 +88,29 @@ namespace wow.pl.gov.edeklaracje.bramka {
     
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class sendDocumentWithAttachmentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        internal sendDocumentWithAttachmentCompletedEventArgs(System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     public delegate void requestUPOCompletedEventHandler(object sender, requestUPOCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public partial class requestUPOCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        
+        internal requestUPOCompletedEventArgs(System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+        }
+    }
 }
 
 #pragma warning restore 1591
