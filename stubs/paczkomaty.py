@@ -189,7 +189,7 @@ def obsluga(polecenie, dane, adres):
     # dalej polecenia tylko dla zalogowanych
     klucz = "" if polecenie in ("change_packsize", "cancelpack") else "LoginError"
     konto = d("email")
-    if DANE["konta"].get(konto) is None or DANE["konta"][konto] != d("password"):
+    if DANE["konta"].get(konto) != d("password"):
         raise Blad(klucz, "Invalid login or password")
     if polecenie in ("createdeliverypacks", "getconfirmprintout"):
         try:
