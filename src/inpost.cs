@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Data;
+using System.Security;
 using Ionic.Zip;
 using System.Diagnostics;
 using System.Configuration;
@@ -58,8 +59,8 @@ namespace wow
 
             //zawartość zapytania
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
             sb.Append("&labelType=");
 
@@ -115,9 +116,9 @@ namespace wow
             //tworzenie zapytania przejścia na stronę z potwierdzenie nadania
             string req = "<paczkomaty><testprintout>" + rodzaj + "</testprintout><pack><packcode>" + paczka + "</packcode></pack></paczkomaty>";
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
-            sb.Append("&content=" + req);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
+            sb.Append("&content=" + WebUtility.UrlEncode(req));
 
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             request.ContentLength = bytes.Length;
@@ -147,11 +148,11 @@ namespace wow
             }
 
             }
-            FileStream stream = new FileStream("potwierdzenie_" + DateTime.Today.ToShortDateString() + ".pdf", FileMode.Create);
+            FileStream stream = new FileStream("potwierdzenie_" + DateTime.Today.ToShortDateString().Replace('/', '-') + ".pdf", FileMode.Create);
             stream.Write(resultBytes, 0, resultBytes.Length);
             stream.Close();
             Process p = new Process();
-            p.StartInfo.FileName = "potwierdzenie_" + DateTime.Today.ToShortDateString() + ".pdf";
+            p.StartInfo.FileName = "potwierdzenie_" + DateTime.Today.ToShortDateString().Replace('/', '-') + ".pdf";
             if (Environment.OSVersion.Platform == PlatformID.Unix)
             {
                 //pod Mono dokument otwiera xdg-open
@@ -172,6 +173,11 @@ namespace wow
             int cutoff;
 
             cutoff = info.IndexOf("</status>");
+            if (cutoff < 0)
+            {
+                //odpowiedź z błędem zamiast statusu, np. nieznany numer paczki
+                return "Nie odnaleziono paczki o podanym numerze.";
+            }
             info = info.Remove(cutoff);
             cutoff = info.IndexOf("<status>");
             info = info.Remove(0, cutoff + 8);
@@ -207,7 +213,7 @@ namespace wow
             {
                 odp = "Dostarczona";
             }
-            if (info == "RetunedToAgency")
+            if (info == "ReturnedToAgency")
             {
                 odp = "Przekazana do oddziału";
             }
@@ -240,14 +246,14 @@ namespace wow
 
             //generowanie zapytania na podstawie danych wysyłki (w tym wysyłki)
             string req= "<paczkomaty><autoLabels>" + autoLabels + "</autoLabels><selfSend>" + selfSend
-                + "</selfSend><pack><id>" + numer_wlasny + "</id><adreseeEmail>" + email_odbiorca
-                + "</adreseeEmail><senderEmail>" + login 
-                + "</senderEmail><phoneNum>" + telefon_odbiorca + "</phoneNum><boxMachineName>" + paczkomat
+                + "</selfSend><pack><id>" + SecurityElement.Escape(numer_wlasny) + "</id><adreseeEmail>" + SecurityElement.Escape(email_odbiorca)
+                + "</adreseeEmail><senderEmail>" + SecurityElement.Escape(login)
+                + "</senderEmail><phoneNum>" + SecurityElement.Escape(telefon_odbiorca) + "</phoneNum><boxMachineName>" + paczkomat
                 + "</boxMachineName><alternativeBoxMachineName></alternativeBoxMachineName>" 
                 + "<senderBoxMachineName></senderBoxMachineName>" 
                 + "<packType>" + typ_paczki + "</packType>"
                 + "<insuranceAmount>" + ubezpieczenie + "</insuranceAmount><onDeliveryAmount>" + pobranie
-                + "</onDeliveryAmount><customerRef>" + uwagi
+                + "</onDeliveryAmount><customerRef>" + SecurityElement.Escape(uwagi)
                 + "</customerRef>"
                 + "<senderAdress><name></name><surName></surName>" 
                 + "<email></email><phoneNum></phoneNum>" 
@@ -257,9 +263,9 @@ namespace wow
 
             //wysłanie zapytania i przetworzenie zwrotki
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
-            sb.Append("&content=" + req);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
+            sb.Append("&content=" + WebUtility.UrlEncode(req));
 
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             request.ContentLength = bytes.Length;
@@ -292,6 +298,11 @@ namespace wow
             int cutoff;
 
             cutoff = info.IndexOf("<name>");
+            if (cutoff < 0)
+            {
+                //brak paczkomatów (np. błędny kod pocztowy)
+                return "";
+            }
             string name1 = info.Remove(0, cutoff + 6);
             name1 = name1.Remove(6);
             cutoff = info.IndexOf("</machine>");
@@ -405,11 +416,16 @@ namespace wow
         {
             client.Encoding = Encoding.UTF8;
             string wynik;
-            string site = api_http + "?do=findcustomer&email="+email_odbiorcy;
+            string site = api_http + "?do=findcustomer&email="+WebUtility.UrlEncode(email_odbiorcy);
             string info = client.DownloadString(site);
             string preferowany;
             int cutoff;
             cutoff = info.IndexOf("<preferedBoxMachineName>");
+            if (cutoff < 0)
+            {
+                //klient nieznany w paczkomatach, brak preferowanych paczkomatów
+                return "";
+            }
             preferowany = info.Remove(0, cutoff + 24);
             cutoff = preferowany.IndexOf("</preferedBoxMachineName>");
             preferowany = preferowany.Remove(cutoff);
@@ -435,8 +451,8 @@ namespace wow
             request.ContentType = "application/x-www-form-urlencoded";
 
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
          
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             request.ContentLength = bytes.Length;
@@ -535,8 +551,8 @@ namespace wow
 
             //tworzenie zapytania
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
 
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
@@ -587,10 +603,10 @@ namespace wow
             string req = tresc;
             
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
-            sb.Append("&customerref=" + req);
+            sb.Append("&customerref=" + WebUtility.UrlEncode(req));
             bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             request.ContentLength = bytes.Length;
 
@@ -638,8 +654,8 @@ namespace wow
             request.ContentType = "application/x-www-form-urlencoded";
 
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
             sb.Append("&packsize=" + gabaryt);
 
@@ -695,8 +711,8 @@ namespace wow
             request.ContentType = "application/x-www-form-urlencoded";
 
             StringBuilder sb = new StringBuilder();
-            sb.Append("email=" + login);
-            sb.Append("&password=" + haslo);
+            sb.Append("email=" + WebUtility.UrlEncode(login));
+            sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
 
             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());

@@ -81,12 +81,23 @@ namespace wow
             Assert.Contains(plik, File.ReadAllLines(otwarte));
         }
 
+        //treść etykiety paczki, na której serwer wypisuje jej dane
+        private string etykieta(string paczka)
+        {
+            paczkomaty.wydrukpdf(login, haslo, paczka);
+            return File.ReadAllText(Path.Combine(serwer.folder, "etykieta_" + paczka + ".pdf"));
+        }
+
         [Fact]
         public void tworzeniepaczki_zwraca_kod_paczki_czekajacej_na_wysylke()
         {
             string paczka = nowa_paczka("ZAM-1");
             Assert.Matches("^[0-9]{22}$", paczka);
             Assert.Equal("Oczekuje na wysyłkę", paczkomaty.status(paczka));
+            string tresc = etykieta(paczkomaty.tworzeniepaczki(login, haslo, "1", "0", "ZAM-1&2", "jan+1@example.pl", "600100200", "KRA010", "B", "6000", "100", "pilne & <kruche>"));
+            Assert.Contains("Numer wlasny: ZAM-1&2", tresc);
+            Assert.Contains("Odbiorca: jan+1@example.pl", tresc);
+            Assert.Contains("Informacja: pilne & <kruche>", tresc);
         }
 
         [Fact]
@@ -101,7 +112,9 @@ namespace wow
         [Fact]
         public void zmien_informacje_ustawia_informacje()
         {
-            Assert.Equal("Zmieniono dodatkową informację.", paczkomaty.zmien_informacje(login, haslo, nowa_paczka("ZAM-3"), "dzwonic"));
+            string paczka = nowa_paczka("ZAM-3");
+            Assert.Equal("Zmieniono dodatkową informację.", paczkomaty.zmien_informacje(login, haslo, paczka, "dzwonic & pukac"));
+            Assert.Contains("Informacja: dzwonic & pukac", etykieta(paczka));
         }
 
         [Fact]
@@ -113,6 +126,7 @@ namespace wow
         [Fact]
         public void nieznana_paczka()
         {
+            Assert.Equal("Nie odnaleziono paczki o podanym numerze.", paczkomaty.status("999"));
             Assert.Equal("Nie odnaleziono paczki.", paczkomaty.zmien_informacje(login, haslo, "999", "dzwonic"));
             Assert.Equal("Nie odnaleziono paczki o podanym numerze.", paczkomaty.zmien_gabaryt(login, haslo, "999", "C"));
             Assert.Equal("Nie odnaleziono paczki o podanym numerze.", paczkomaty.anuluj_paczke(login, haslo, "999"));
@@ -157,12 +171,15 @@ namespace wow
         public void znajdz_paczkomaty_podaje_trzy_najblizsze()
         {
             Assert.Equal("KRA019,KRA010,KRA103", paczkomaty.znajdz_paczkomaty("31-150"));
+            Assert.Equal("", paczkomaty.znajdz_paczkomaty("31150"));
         }
 
         [Fact]
         public void paczkomat_preferowany_klienta()
         {
             Assert.Equal("KRA010,KRA103", paczkomaty.paczkomat_preferowany("jan.kowalski@example.pl"));
+            Assert.Equal("GDA005,POZ011", paczkomaty.paczkomat_preferowany("ewa+sklep@example.pl"));
+            Assert.Equal("", paczkomaty.paczkomat_preferowany("nikt@example.pl"));
         }
 
         [Fact]
@@ -175,6 +192,7 @@ namespace wow
         public void pobierz_cennik_podaje_dziewiec_wartosci()
         {
             Assert.Equal("3.50;1.50;5000.00;8.99;9.99;11.99;1.50;2.50;3.00", paczkomaty.pobierz_cennik(login, haslo));
+            Assert.Equal("3.50;1.50;5000.00;8.99;9.99;11.99;1.50;2.50;3.00", paczkomaty.pobierz_cennik("magazyn+1@example.pl", "50%+&x"));
         }
 
         [Fact]
