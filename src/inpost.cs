@@ -486,48 +486,48 @@ namespace wow
             opl_max = opl_max.Remove(cutoff);
 
             cutoff = resp.IndexOf("<type>A</type>");
-            string gab21 = resp.Remove(0, cutoff + 14);
-            cutoff = gab21.IndexOf("<price>");
-            gab21 = gab21.Remove(0, cutoff + 7);
-            cutoff = gab21.IndexOf("</price>");
-            gab21 = gab21.Remove(cutoff);
+            string gab_a = resp.Remove(0, cutoff + 14);
+            cutoff = gab_a.IndexOf("<price>");
+            gab_a = gab_a.Remove(0, cutoff + 7);
+            cutoff = gab_a.IndexOf("</price>");
+            gab_a = gab_a.Remove(cutoff);
 
             cutoff = resp.IndexOf("<type>B</type>");
-            string gab22 = resp.Remove(0, cutoff + 14);
-            cutoff = gab22.IndexOf("<price>");
-            gab22 = gab22.Remove(0, cutoff + 7);
-            cutoff = gab22.IndexOf("</price>");
-            gab22 = gab22.Remove(cutoff);
+            string gab_b = resp.Remove(0, cutoff + 14);
+            cutoff = gab_b.IndexOf("<price>");
+            gab_b = gab_b.Remove(0, cutoff + 7);
+            cutoff = gab_b.IndexOf("</price>");
+            gab_b = gab_b.Remove(cutoff);
 
             cutoff = resp.IndexOf("<type>C</type>");
-            string gab23 = resp.Remove(0, cutoff + 14);
-            cutoff = gab23.IndexOf("<price>");
-            gab23 = gab23.Remove(0, cutoff + 7);
-            cutoff = gab23.IndexOf("</price>");
-            gab23 = gab23.Remove(cutoff);
+            string gab_c = resp.Remove(0, cutoff + 14);
+            cutoff = gab_c.IndexOf("<price>");
+            gab_c = gab_c.Remove(0, cutoff + 7);
+            cutoff = gab_c.IndexOf("</price>");
+            gab_c = gab_c.Remove(cutoff);
 
             cutoff = resp.IndexOf("<limit>5000</limit>");
-            string sfo5000 = resp.Remove(0, cutoff + 19);
-            cutoff = sfo5000.IndexOf("<price>");
-            sfo5000 = sfo5000.Remove(0, cutoff + 7);
-            cutoff = sfo5000.IndexOf("</price>");
-            sfo5000 = sfo5000.Remove(cutoff);
+            string ubezp5000 = resp.Remove(0, cutoff + 19);
+            cutoff = ubezp5000.IndexOf("<price>");
+            ubezp5000 = ubezp5000.Remove(0, cutoff + 7);
+            cutoff = ubezp5000.IndexOf("</price>");
+            ubezp5000 = ubezp5000.Remove(cutoff);
 
             cutoff = resp.IndexOf("<limit>10000</limit>");
-            string sfo10000 = resp.Remove(0, cutoff + 20);
-            cutoff = sfo10000.IndexOf("<price>");
-            sfo10000 = sfo10000.Remove(0, cutoff + 7);
-            cutoff = sfo10000.IndexOf("</price>");
-            sfo10000 = sfo10000.Remove(cutoff);
+            string ubezp10000 = resp.Remove(0, cutoff + 20);
+            cutoff = ubezp10000.IndexOf("<price>");
+            ubezp10000 = ubezp10000.Remove(0, cutoff + 7);
+            cutoff = ubezp10000.IndexOf("</price>");
+            ubezp10000 = ubezp10000.Remove(cutoff);
 
             cutoff = resp.IndexOf("<limit>20000</limit>");
-            string sfo20000 = resp.Remove(0, cutoff + 20);
-            cutoff = sfo20000.IndexOf("<price>");
-            sfo20000 = sfo20000.Remove(0, cutoff + 7);
-            cutoff = sfo20000.IndexOf("</price>");
-            sfo20000 = sfo20000.Remove(cutoff);
+            string ubezp20000 = resp.Remove(0, cutoff + 20);
+            cutoff = ubezp20000.IndexOf("<price>");
+            ubezp20000 = ubezp20000.Remove(0, cutoff + 7);
+            cutoff = ubezp20000.IndexOf("</price>");
+            ubezp20000 = ubezp20000.Remove(cutoff);
 
-            resp = opl + ";" + opl_proc+";" + opl_max+";" + gab21+";" + gab22+";" + gab23+";" + sfo5000+";" + sfo10000+";" + sfo20000;
+            resp = opl + ";" + opl_proc+";" + opl_max+";" + gab_a+";" + gab_b+";" + gab_c+";" + ubezp5000+";" + ubezp10000+";" + ubezp20000;
 
             return resp;
         }
