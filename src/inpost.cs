@@ -600,13 +600,12 @@ namespace wow
             HttpWebRequest request = WebRequest.Create(uri) as HttpWebRequest;
             request.Method = "POST";
             request.ContentType = "application/x-www-form-urlencoded";
-            string req = tresc;
             
             StringBuilder sb = new StringBuilder();
             sb.Append("email=" + WebUtility.UrlEncode(login));
             sb.Append("&password=" + WebUtility.UrlEncode(haslo));
             sb.Append("&packcode=" + paczka);
-            sb.Append("&customerref=" + WebUtility.UrlEncode(req));
+            sb.Append("&customerref=" + WebUtility.UrlEncode(tresc));
             bytes = System.Text.Encoding.UTF8.GetBytes(sb.ToString());
             request.ContentLength = bytes.Length;
 
